@@ -115,7 +115,7 @@ namespace Diff
 		public void Clear(bool Value)
 		{
 			for (int i = 0; i < _bytes.Length; i++)
-				_bytes[i] = (Value ? (byte)0x01 : (byte)0x00);
+				_bytes[i] = (Value ? (byte)0xFF : (byte)0x00);
 		}
 	}
 }

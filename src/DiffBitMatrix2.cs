@@ -268,7 +268,7 @@ namespace Diff
 					{
 						if (diagLength == length && diagLength > 0) //tie logic
 						{
-							if (!(longestPair.Key <= -1 || (i - y) < (longestPair.Value - x)))
+							if (!(longestPair.Key <= -1 || (i - y) < (longestPair.Key - x)))
 								continue;
 						}
 						else continue;

@@ -123,6 +123,11 @@ namespace Diff
 
 		public EditScript Compare(ComparableStreamReader source, ComparableStreamReader destination)
 		{
+			_y = _x = 0;
+			_origY = _origX = 0;
+			_editScript = new EditScript();
+			_inDiag = false;
+
 			_bm = new DiffBitMatrix(_windowSize);
 			_bm.Source = source;
 			_bm.Destination = destination;

@@ -103,7 +103,7 @@ public class ComparableStringReader : ComparableStreamReader
 
         for (int i = 0; i < count; i++)
         {
-            for (int j = 0; j < nodenum; j++)
+            for (int j = 0; j < nodenum && j < graph[i].Count; j++)
             {
                 int a = i, b = graph[i][j];
                 pairs.Add(new int[] { a, b });
