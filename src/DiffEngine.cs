@@ -195,7 +195,7 @@ namespace Diff
                 {
                     if (_x >= _bm.MaxX || _y >= _bm.MaxY)
                         continue;
-                    com = new DiffCommand(DiffCommandType.Delete, null, (1));
+                    com = new DiffCommand(DiffCommandType.Delete, null, 1);
                     _editScript.Add(com);
 
                     com = new DiffCommand(DiffCommandType.Insert, _bm.DestinationValue(_y), -1);

@@ -172,14 +172,14 @@ public class ComparableStringReader : ComparableStreamReader
                 var leftReader = new ComparableStringReader(x);
                 var rightReader = new ComparableStringReader(y);
                 var es = de.Compare(leftReader, rightReader);
-                string str2 = "";
+                string linkText = "";
                 foreach (DiffCommand d in es)
                 {
-                    str2 = str2 + d.ToString();
+                    linkText = linkText + d.ToString();
                 }
                 string url = b == 0 ? "index" : (b * 3575866506).ToString();
-                string foo = "<a href=\"" + url + ".html\">" + str2 + "</a><br>\n";
-                page += foo;
+                string link = "<a href=\"" + url + ".html\">" + linkText + "</a><br>\n";
+                page += link;
             }
 
             page += "\r\n</p>\r\n";
